@@ -27,6 +27,18 @@ public class ADmobSCript : MonoBehaviour
         this.RequestRewardBasedVideo();
     }
 
+    // The ad is a singleton that outlives the scene: a menu loaded again must not pay twice.
+    void OnDestroy()
+    {
+        rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+        rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+        rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -87,13 +99,13 @@ public class ADmobSCript : MonoBehaviour
 
     /// <summary>
     /// This is the only handler that does more than log. It pays 50 coins into
-    /// StoreMAnger.CointCount, not SaveLoadScript.Coins.
+    /// SaveLoadScript.Coins.
     /// </summary>
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
 
 
-        StoreMAnger.CointCount += 50;
+        SaveLoadScript.Coins += 50;
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)

@@ -35,6 +35,7 @@ public class AdScript : MonoBehaviour
         if (Advertisement.IsReady())
         {
             Advertisement.Show(options);
+            StartCoroutine(WaitForAd());
         }
     }
 

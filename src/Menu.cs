@@ -83,7 +83,7 @@ public class Menu : MonoBehaviour
 
     public void Level1()
     {
-
+        SceneManager.LoadScene("Level1");
     }
 
     public void Quit()
