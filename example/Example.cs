@@ -40,7 +40,7 @@ public static class Example
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var target = words.Length == 3 ? Host.Find(words[1]) : null;
-        if (words.Length == 3 && target == null)
+        if (words.Length == 3 && target == null && words[0] is "click" or "hit")
         {
             return "no object " + words[1];
         }

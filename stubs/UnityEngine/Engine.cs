@@ -133,8 +133,6 @@ namespace UnityEngine
     {
         public string name;
 
-        public override string ToString() => name;
-
         /// <summary>Copies the object with its children and components; references inside it point
         /// at the copies.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
