@@ -309,8 +309,7 @@ public class JobTests
     {
         EmptyLevel();
         var rest = CameraAt();
-        EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 8f, 0.5f, 1.2f, new Vector3(0.3f, 0.1f, 0), new Vector3(0, 0, 0));
-        Do("wait 0.5");
+        Do("hit Ground Bomb2", "wait 0.5");
         Assert.NotEqual(rest, CameraAt());
         Do("wait 1.3");
         Assert.Equal(rest, CameraAt());
