@@ -23,7 +23,7 @@ public class ADmobSCript : MonoBehaviour
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 
-        // Only one load is requested, here in Start.
+        // The first load is requested here; each closed ad requests the next.
         this.RequestRewardBasedVideo();
     }
 
@@ -95,6 +95,7 @@ public class ADmobSCript : MonoBehaviour
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoClosed event received");
+        this.RequestRewardBasedVideo();
     }
 
     /// <summary>
@@ -114,7 +115,7 @@ public class ADmobSCript : MonoBehaviour
     }
     
    /// <summary>
-   /// Does nothing unless the ad requested in Start has finished loading. No coins are paid without
+   /// Does nothing unless the last requested ad has finished loading. No coins are paid without
    /// a Rewarded callback.
    /// </summary>
    public void ShowAd()

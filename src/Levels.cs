@@ -75,7 +75,7 @@ public class Levels : MonoBehaviour
 
         }
         
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !WinMenu.activeSelf && !LooseMenu.activeSelf)
         {
             // Toggles the pause menu. timeScale 0 stops Update-driven movement that scales by
             // deltaTime.

@@ -106,6 +106,8 @@ public class JobTests
         Do("wait 0.15");
         Assert.True(Shown("WinMenu") && Time.timeScale == 0 && SaveLoadScript.L1 && SaveLoadScript.Levels == 2);
         Assert.Equal(coins + 50, SaveLoadScript.Coins);
+        Do("key Escape", "key Escape");
+        Assert.True(Shown("WinMenu") && !Shown("HUD") && Time.timeScale == 0);
     }
 
     [Fact]
@@ -137,7 +139,8 @@ public class JobTests
         Do("wait 4.5");
         Assert.True(PlayerScript.Dead && !Shown("LooseMenu") && Count("BulletEnemy") == 0 && !enemy.FireEffect.activeSelf);
         Do("wait 0.6");
-        Assert.True(Shown("LooseMenu") && Time.timeScale == 0);
+        Do("key Escape", "key Escape");
+        Assert.True(Shown("LooseMenu") && !Shown("HUD") && Time.timeScale == 0);
     }
 
     [Fact]
@@ -350,12 +353,12 @@ public class JobTests
     }
 
     [Fact]
-    public void AdMobRewardPaysOncePerLoadedAd()
+    public void AdMobRewardPaysOncePerAdAndTheNextLoadsOnClose()
     {
         int coins = SaveLoadScript.Coins;
         Do("click AdMob ShowAd", "click AdMob ShowAd");
-        Assert.Equal(coins + 50, SaveLoadScript.Coins);
-        Do("load MainMenu", "click AdMob ShowAd");
         Assert.Equal(coins + 100, SaveLoadScript.Coins);
+        Do("load MainMenu", "click AdMob ShowAd");
+        Assert.Equal(coins + 150, SaveLoadScript.Coins);
     }
 }
