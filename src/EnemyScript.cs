@@ -88,7 +88,7 @@ public class EnemyScript : MonoBehaviour
         GunTime += Time.deltaTime;
         shootTime += Time.deltaTime;
         FireRate = 0.2f;
-        float Dis = Vector2.Distance((Vector2)gameObject.transform.position, (Vector2)PlayerObject.transform.position);
+        float Dis = Vector2.Distance(gameObject.transform.position, PlayerObject.transform.position);
         
         if (PlayerScript.Dead)
         {
