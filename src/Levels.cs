@@ -27,7 +27,7 @@ public class Levels : MonoBehaviour
     {
         // The text is written before the reward is assigned, so on the first frame it shows the
         // inspector value.
-        RewardText.text = string.Empty + ReWard;
+        RewardText.text = "" + ReWard;
         if(SceneManager.GetActiveScene().name == "Level1")
         {
             ReWard = 50;
