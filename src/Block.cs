@@ -35,7 +35,7 @@ public class Block : MonoBehaviour
             Instantiate(Nuke, other.transform.position, Quaternion.identity);
             // EZ Camera Shake arguments: magnitude 2, roughness 8, fade in 0.5 s, fade out 1.2 s.
             // The shake is mostly positional, with no rotation.
-            EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 8f, 0.5f, 1.2f, new Vector3(0.3f, 0.1f, 0), new Vector3(0, 0, 0));
+            EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 8f, 0.5f, 1.2f, new Vector3(0.3f, 0.1f, 0), Vector3.zero);
         }
 
         // The impact effect takes Dirt's rotation, not RocketHit's.

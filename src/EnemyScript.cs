@@ -243,7 +243,7 @@ public class EnemyScript : MonoBehaviour
             Instantiate(TankEX, transform.position, Quaternion.identity);
             if(gameObject.tag!= "Sgun" && gameObject.tag != "SM")
             {
-             EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 8f, 0.5f, 1.2f, new Vector3(0.3f, 0.1f, 0), new Vector3(0, 0, 0));
+             EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 8f, 0.5f, 1.2f, new Vector3(0.3f, 0.1f, 0), Vector3.zero);
 
             }
             Destroy(gameObject);

@@ -298,7 +298,7 @@ public class JobTests
         EmptyLevel();
         foreach (var (tag, speed) in new[] { ("Bullet", 20), ("BulletEnemy", 20), ("Rocket", 10), ("RocketEnemy", 10), ("Cannon", 15) })
         {
-            var shot = Object.Instantiate(Host.Find("Player").GetComponent<PlayerScript>().bullet, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 90));
+            var shot = Object.Instantiate(Host.Find("Player").GetComponent<PlayerScript>().bullet, Vector3.zero, Quaternion.Euler(0, 0, 90));
             shot.tag = tag;
             Do("wait 0.01");
             Assert.Equal(speed * Time.deltaTime, shot.transform.position.y, 3);
