@@ -8,10 +8,10 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/jobs.md, through the example's scenes and commands, then the rules they rest on.
-public class JobTests
+// One test for each thing the game does, through the example's scenes and commands, then the rules they rest on.
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         (Time.timeScale, Menu.ToUpgrade, Advertisement.NextResult) = (1, 0, ShowResult.Finished);
         Example.Start();
